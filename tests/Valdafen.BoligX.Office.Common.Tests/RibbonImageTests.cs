@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Xml.Linq;
+using Valdafen.BoligX.Office.Common.Properties;
 using Xunit;
 
 namespace Valdafen.BoligX.Office.Common.Tests
@@ -29,6 +33,29 @@ namespace Valdafen.BoligX.Office.Common.Tests
             var unknown = Assert.Throws<InvalidOperationException>(() => OfficeHelper.GetImageResource("missing.png"));
             Assert.Contains("missing.png", unknown.Message);
             Assert.Throws<ArgumentNullException>(() => OfficeHelper.GetImageResource(null));
+        }
+
+        [Fact]
+        public void EveryRibbonIsCustomUiWhoseImagesAllResolve()
+        {
+            XNamespace customUi = "http://schemas.microsoft.com/office/2009/07/customui";
+            var named = new HashSet<string>();
+
+            foreach (string xml in new[] { ResourceHelper.OfficeRibbon, ResourceHelper.UsdExcelRibbon,
+                                           Resources.ValdafenJounaliseringRibbon, Resources.ValdafenKundeEmneRibbon })
+            {
+                XElement root = XDocument.Parse(xml).Root;
+                Assert.Equal(customUi + "customUI", root.Name);
+                Assert.Equal("GetImage", (string)root.Attribute("loadImage"));
+
+                foreach (string image in root.Descendants().Select(e => (string)e.Attribute("image")).Where(i => i != null))
+                {
+                    Assert.NotNull(OfficeHelper.GetImageResource(image));
+                    named.Add(image.ToLower());
+                }
+            }
+
+            Assert.Subset(named, new HashSet<string>(ImageNames));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Xml.Linq;
 using Valdafen.BoligX.Office.Common.Properties;
 using Xunit;
@@ -48,10 +47,10 @@ namespace Valdafen.BoligX.Office.Common.Tests
                 Assert.Equal(customUi + "customUI", root.Name);
                 Assert.Equal("GetImage", (string)root.Attribute("loadImage"));
 
-                foreach (string image in root.Descendants().Select(e => (string)e.Attribute("image")).Where(i => i != null))
+                foreach (XAttribute image in root.Descendants().Attributes("image"))
                 {
-                    Assert.NotNull(OfficeHelper.GetImageResource(image));
-                    named.Add(image.ToLower());
+                    Assert.NotNull(OfficeHelper.GetImageResource(image.Value));
+                    named.Add(image.Value.ToLower());
                 }
             }
 

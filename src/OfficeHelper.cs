@@ -121,8 +121,7 @@ namespace Valdafen.BoligX.Office.Common
 
                 // Office reads LoadBehavior, FriendlyName and Description from this key under
                 // HKLM, so the add-in is listed for all users of the machine.
-                Registry.LocalMachine.CreateSubKey(string.Format(OfficeRegistryKey, msProductName, productId));
-                registryKey = Registry.LocalMachine.OpenSubKey(string.Format(OfficeRegistryKey, msProductName, productId), true);
+                registryKey = Registry.LocalMachine.CreateSubKey(string.Format(OfficeRegistryKey, msProductName, productId));
 
                 if (registryKey != null)
                 {

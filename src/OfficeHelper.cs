@@ -127,7 +127,7 @@ namespace Valdafen.BoligX.Office.Common
                 {
                     // 3 asks Office to load the add-in at startup, and it is written as a DWORD
                     // because the value is an int.
-                    registryKey.SetValue("LoadBehavior", Convert.ToInt32(3));
+                    registryKey.SetValue("LoadBehavior", 3);
                     registryKey.SetValue("FriendlyName", ResourceHelper.ConstructFriendlyName(msProductName, includeEsdhInFrienlyName));
                     registryKey.SetValue("Description", string.Format(Resources.Common_Description, msProductName));
                     registryKey.Close();

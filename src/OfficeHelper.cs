@@ -159,7 +159,7 @@ namespace Valdafen.BoligX.Office.Common
             {
                 // Unlike Register, this builds the message from Common_ErrorMessage_Detailed
                 // rather than ConstructErrorMessage.
-                System.Windows.Forms.MessageBox.Show(
+                MessageBox.Show(
                     string.Format(Resources.Common_ErrorMessage_Detailed, ex.Message, Environment.NewLine),
                     string.Format(Resources.Common_ErrorMessage_Title_Unregister, productId),
                     MessageBoxButtons.OK,
@@ -197,7 +197,7 @@ namespace Valdafen.BoligX.Office.Common
         /// Derives from AxHost only to reach its protected static GetIPictureDispFromPicture, which
         /// Office needs for ribbon images; it is never instantiated.
         /// </summary>
-        private class PictureConverter : System.Windows.Forms.AxHost
+        private class PictureConverter : AxHost
         {
             private PictureConverter() : base(string.Empty)
             {
